@@ -146,9 +146,8 @@ public class CarGUI : MonoBehaviour
 
         if (GameManager.GameType != "TimeTrial")
         {
-            // This is true unless both win and lose are set, so the standing and rubber-banding
-            // keep running after a single result.
-            if (win != s || lose != s)
+            // The standing and rubber-banding stop once there is a result.
+            if (win != s && lose != s)
             {
                 EnemyPos = Enemy.GetComponent<AICar_Script>().myWayPoint;
                 myPos = this.gameObject.GetComponent<PlayerCar_Script>().myWayPoint;
@@ -333,9 +332,8 @@ public class CarGUI : MonoBehaviour
         if (PlayerPrefs.HasKey("MyScore"))
         {
             int myScore = PlayerPrefs.GetInt("MyScore");
-            // Overwrites the stored score when the new time is equal to or greater than it, so
-            // with times in milliseconds the larger value is kept.
-            if (myScore <= TimeMiliSec)
+            // Only a faster time, in milliseconds, replaces the stored score and is submitted.
+            if (myScore > TimeMiliSec)
             {
                 PlayService.SendMessage("submitScore", TimeMiliSec);
                 PlayerPrefs.SetInt("MyScore", (int)TimeMiliSec);

@@ -112,8 +112,7 @@ public class CarLocked : MonoBehaviour
 
             if (GUI.Button(SelectR, "", BuyStyle))
             {
-                // Strictly greater, so a player with exactly the price cannot buy the car.
-                if (TotalCredits > CarPrice && locked)
+                if (TotalCredits >= CarPrice && locked)
                 {
                     Camera.main.SendMessage("Buy");
                     PlayerPrefs.SetString(CarName, "Unlocked");
@@ -168,6 +167,7 @@ public class CarLocked : MonoBehaviour
                     PlayerPrefs.SetInt(CarName + "_Color", ColorIndex);
                     GameManager.CarName = CarName;
                     PlayerPrefs.SetInt("HasCar", 1);
+                    PlayerPrefs.SetInt("SelectedIndex", CarIndex);
                     Application.LoadLevel("Menu");
                 }
             }
