@@ -30,7 +30,7 @@ public static class Scenes
 	}
 
 	/// <summary>The garage: the McLaren shown for sale, the Corvette beside it (inactive).</summary>
-	public static void Garage ()
+	public static GameObject[] Garage ()
 	{
 		Make("PlayServices").AddComponent<PlayServices>();
 		var credits=Make("CreditManager");
@@ -54,6 +54,7 @@ public static class Scenes
 
 		var cam=Camera(back);
 		cam.AddComponent<CarCamAround>().target=cars[1].transform;
+		return cars;
 	}
 
 	static GameObject GarageCar (string name, int index, int price)

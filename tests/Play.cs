@@ -43,11 +43,17 @@ static class Play
 		return gui;
 	}
 
-	public static void Garage (int money)
+	public static GameObject[] Garage (int money)
 	{
 		World.Reset();
 		PlayerPrefs.SetInt("Money",money);
-		Scenes.Garage();
+		var cars=Scenes.Garage();
 		World.Step();
+		return cars;
+	}
+
+	public static T Find<T> (string name) where T : class
+	{
+		return GameObject.Find(name).GetComponent<T>();
 	}
 }
