@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2 (float x, float y) { this.x=x; this.y=y; }
-		public override string ToString () { return "("+x+", "+y+")"; }
 	}
 
 	public struct Vector3
@@ -29,7 +28,6 @@ namespace UnityEngine
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3(a.x/d,a.y/d,a.z/d); }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3(a.y*b.z-a.z*b.y,a.z*b.x-a.x*b.z,a.x*b.y-a.y*b.x); }
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t=Mathf.Clamp01(t); return a+(b-a)*t; }
-		public override string ToString () { return string.Format("({0:0.0}, {1:0.0}, {2:0.0})",x,y,z); }
 	}
 
 	public struct Quaternion
@@ -104,7 +102,6 @@ namespace UnityEngine
 		public Rect (float x, float y, float width, float height) { this.x=x; this.y=y; this.width=width; this.height=height; }
 		public Vector2 center { get { return new Vector2(x+width/2,y+height/2); } }
 		public bool Contains (Vector2 p) { return p.x>=x && p.x<x+width && p.y>=y && p.y<y+height; }
-		public override string ToString () { return "("+x+", "+y+", "+width+", "+height+")"; }
 	}
 
 	public struct Color

@@ -127,11 +127,9 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag=value; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name=value; } }
 		public T GetComponent<T> () where T : class { return gameObject.GetComponent<T>(); }
 		public void SendMessage (string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage (string methodName, object value) { gameObject.SendMessage(methodName,value); }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -185,9 +183,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction {}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds (float seconds) { this.seconds=seconds; }
@@ -211,9 +207,8 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation=Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 up { get { return rotation*Vector3.up; } }
-		public Vector3 forward { get { return rotation*Vector3.forward; } }
 		public void Rotate (Vector3 eulers) { rotation=rotation*Quaternion.Euler(eulers); }
 		public void LookAt (Vector3 target) { rotation=Quaternion.LookRotation(target-position); }
 		public Vector3 TransformPoint (Vector3 p) { return rotation*p+position; }

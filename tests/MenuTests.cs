@@ -83,7 +83,7 @@ public class MenuTests
 		Assert.Equal(("Show", "Show"),(back.ExitButton.animation.playing, back.OtherObj.animation.playing));
 
 		back.Cars.SetActive(true);
-		back.SendMessage("myCondition",true);
+		back.gameObject.SendMessage("myCondition",true);
 		back.SendMessage("OnClick");
 		Assert.False(back.ColorsGO.activeSelf);
 		Assert.True(back.Cars.activeSelf);
@@ -178,7 +178,7 @@ public class MenuTests
 		orbitPoint.y=orbit.transform.position.y;
 		Assert.True((orbit.transform.position-orbitPoint).magnitude<0.5f);
 		Assert.InRange(orbitPoint.y,0.5f,1.25f);
-		Assert.Equal(0,(orbit.transform.forward.normalized+orbit.transform.position.normalized).magnitude,2);
+		Assert.Equal(0,(orbit.transform.rotation*Vector3.forward+orbit.transform.position.normalized).magnitude,2);
 		Assert.Equal(Mathf.Repeat(yaw+180,360),sign.transform.eulerAngles.y,2);
 		Assert.Equal(-2*Time.time,road.GetComponent<Renderer>().material.GetFloat("_EnvTimer"),3);
 		Assert.Equal(("Go", 2),(story.GetComponent<GUIText>().text, story.audio.played.Count));
