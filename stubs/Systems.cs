@@ -47,8 +47,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log (object message) { World.Log.Add(""+message); Console.WriteLine(message); }
-		public static void LogError (object message) { World.Log.Add(""+message); Console.WriteLine(message); }
+		public static void Log (object message) { Console.WriteLine(message); }
+		public static void LogError (object message) { Console.WriteLine(message); }
 	}
 
 	public enum KeyCode { None, A, Escape }

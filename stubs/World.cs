@@ -22,7 +22,6 @@ namespace UnityEngine
 		static readonly HashSet<(Rigidbody, BoxCollider)> inside=new HashSet<(Rigidbody, BoxCollider)>();
 		static readonly Dictionary<(Type, string), MethodInfo> messages=new Dictionary<(Type, string), MethodInfo>();
 
-		public static readonly List<string> Log=new List<string>();
 		public static readonly List<Drawn> Drawn=new List<Drawn>();
 		public static readonly HashSet<KeyCode> Held=new HashSet<KeyCode>();
 		public static readonly HashSet<KeyCode> Released=new HashSet<KeyCode>();
@@ -39,7 +38,6 @@ namespace UnityEngine
 		{
 			Load();
 			PlayerPrefs.values.Clear();
-			Log.Clear();
 			clock=0;
 			Time.time=Time.deltaTime=0;
 			Time.timeScale=1;
