@@ -132,10 +132,9 @@ public class CarGUI : MonoBehaviour
         }
 
 
-        // This runs every frame while currentLap stays at 2, so a new Finish coroutine starts each
-        // frame; the once flag in AddPrize is what keeps the money and rank reward from being
-        // granted repeatedly.
-        if (CarCheckpoint.currentLap == 2)
+        // Finish clears start before its first wait, so it runs once however long currentLap
+        // stays at 2.
+        if (CarCheckpoint.currentLap == 2 && start)
         {
             StartCoroutine(Finish());
         }
@@ -176,14 +175,13 @@ public class CarGUI : MonoBehaviour
                     EnemyR = DownRect;
                     EnemyNameR = Name2;
                 }
-                // On a tie the player keeps the upper picture but takes the lower name slot,
-                // unlike the player-ahead case.
+                // On a tie the player takes the upper slot, as when ahead.
                 if (myPos == EnemyPos)
                 {
                     PlayerR = UpRect;
-                    PlayerNameR = Name2;
+                    PlayerNameR = Name1;
                     EnemyR = DownRect;
-                    EnemyNameR = Name1;
+                    EnemyNameR = Name2;
                 }
             }
         }

@@ -112,12 +112,12 @@ public class CarLocked : MonoBehaviour
 
             if (GUI.Button(SelectR, "", BuyStyle))
             {
+                // Read again, as another entry may have spent credits since Start.
+                TotalCredits = PlayerPrefs.GetInt("Money");
                 if (TotalCredits >= CarPrice && locked)
                 {
                     Camera.main.SendMessage("Buy");
                     PlayerPrefs.SetString(CarName, "Unlocked");
-                    // TotalCredits is not reduced here; it stays at the value read in Start until
-                    // the scene reloads.
                     int ReqCredits = (int)(TotalCredits - CarPrice);
                     PlayerPrefs.SetInt("Money", ReqCredits);
                     locked = false;

@@ -184,9 +184,9 @@ public class PlayerCar_Script : MonoBehaviour {
 
 	public void GetWaypoints () {
 		// GetComponentsInChildren also returns the container itself and nested descendants. The
-		// loop skips the container and shifts the rest down one slot.
+		// loop skips the container and puts the rest into an array one slot shorter.
 		Transform[] potentialWaypoints = waypointContainer.GetComponentsInChildren<Transform>(); 
-		waypoints = waypointContainer.GetComponentsInChildren<Transform>(); 
+		waypoints = new Transform[potentialWaypoints.Length - 1]; 
 
 		int num = 0;
 		foreach (Transform potentialWaypoint in potentialWaypoints){

@@ -27,22 +27,24 @@ public class StarterSkip : MonoBehaviour {
 		{
 			for (var i =  0; i < Input.touchCount; ++i) {
          		Touch touch = Input.GetTouch(i);
- 				// Any touch that has not ended or been cancelled skips. Touched keeps later frames
- 				// from skipping again.
+ 				// The first touch that has not ended or been cancelled skips. Touched keeps later
+ 				// frames, and key A, from skipping again.
  				if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) 
 				{
                  		Destroy(GetComponent<Starter>());
 					Camera.main.animation.Stop();
 					StartCoroutine(StartRace());
 					Touched=true;
+					break;
 				}
 			}
 		}
-		if (Input.GetKey(KeyCode.A))
+		if (!Touched && Input.GetKey(KeyCode.A))
 		{
 			Destroy(GetComponent<Starter>());
 			Camera.main.animation.Stop();
 			StartCoroutine(StartRace());
+			Touched=true;
 		}
 	}
 	

@@ -30,7 +30,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void PurchaseNeedsTheFullPriceAndSendsEachAchievementOnce()
+	public void PurchaseNeedsTheFullPriceOfTheCurrentCreditsAndSendsEachAchievementOnce()
 	{
 		var car=Play.Garage(4999)[1].GetComponent<CarLocked>();
 		Scenes.Click(Scenes.Select);
@@ -45,6 +45,20 @@ public class MenuTests
 		Assert.False(car.locked);
 		Assert.Equal(0,PlayerPrefs.GetInt("Money"));
 		Assert.Empty(Play.Find<PlayServices>("PlayServices").sent);
+
+		var cars=Play.Garage(6000);
+		var other=cars[0].GetComponent<CarLocked>();
+		other.CarName="Viper";
+		other.CarPrice=5000;
+		cars[0].SetActive(true);
+		World.Step();
+		cars[0].SetActive(false);
+		Scenes.Click(Scenes.Select);
+		cars[1].SetActive(false);
+		cars[0].SetActive(true);
+		Scenes.Click(Scenes.Select);
+		Assert.True(other.locked);
+		Assert.Equal(1000,PlayerPrefs.GetInt("Money"));
 	}
 
 	[Fact]

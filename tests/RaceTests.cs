@@ -38,18 +38,20 @@ public class RaceTests
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void TouchOrKeyASkipsTheIntroIntoTheSameCountdown(bool touch)
+	public void TouchOrKeyASkipsTheIntroIntoOneCountdown(bool touch)
 	{
 		Play.Race();
 		World.Run(0.5f);
-		if(touch) World.Touches.Add(new Touch { phase=TouchPhase.Began });
-		else World.Held.Add(KeyCode.A);
-		World.Step();
+		if(touch) World.Touches.AddRange(new[] { new Touch { phase=TouchPhase.Began }, new Touch { phase=TouchPhase.Began } });
+		World.Held.Add(KeyCode.A);
+		World.Run(0.1f);
 		World.Touches.Clear();
 		World.Held.Clear();
 		Assert.Null(Camera.main.GetComponent<Starter>());
 		Assert.Null(Camera.main.animation.playing);
-		Assert.Equal(new[] { "3", "2", "1", "Go!" },Countdown(4.3f));
+		Assert.Equal(new[] { "3", "2", "1", "Go!" },Countdown(3.5f));
+		Assert.False(Play.Player.GetComponent<PlayerCar_Script>().enabled);
+		World.Run(0.5f);
 		Assert.True(Play.Player.GetComponent<PlayerCar_Script>().enabled && Play.Rival.GetComponent<AICar_Script>().enabled);
 		Assert.False(Play.Player.audio.mute);
 	}
@@ -196,7 +198,7 @@ public class RaceTests
 		var mine=Play.Player.GetComponent<PlayerCar_Script>();
 		var ai=Play.Rival.GetComponent<AICar_Script>();
 		foreach(var (me, rival, upper, playerPicture, torque) in new[] {
-			(3, 1, "You", gui.UpRect, 80000f), (1, 3, "Enemy1", gui.DownRect, 80000f), (2, 2, "Enemy1", gui.UpRect, 80000f),
+			(3, 1, "You", gui.UpRect, 80000f), (1, 3, "Enemy1", gui.DownRect, 80000f), (2, 2, "You", gui.UpRect, 80000f),
 			(0, 6, "Enemy1", gui.DownRect, 40000f), (0, 5, "Enemy1", gui.DownRect, 40000f), (0, 4, "Enemy1", gui.DownRect, 40000f) }){
 			mine.myWayPoint=me;
 			ai.myWayPoint=rival;
@@ -300,13 +302,20 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void AWinStandsWhenTheRivalLaterPassesTheStoppedCar()
+	public void AWinStandsWhenTheRivalPassesTheStoppedCarDuringOrAfterTheFinish()
 	{
 		var gui=Play.Finish(2);
+		World.Run(0.5f);
+		Play.Rival.GetComponent<AICar_Script>().myWayPoint=50;
+		World.Run(3);
+		Assert.True(gui.win && !gui.lose);
+
+		gui=Play.Finish(2);
 		World.Run(1.3f);
 		Assert.True(gui.win);
 		Play.Rival.GetComponent<AICar_Script>().myWayPoint=50;
 		World.Run(3);
 		Assert.False(gui.lose);
+		Assert.Equal(gui.UpRect,gui.PlayerR);
 	}
 }
