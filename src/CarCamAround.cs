@@ -15,7 +15,7 @@ public class CarCamAround : MonoBehaviour
 
 	public virtual void LateUpdate ()
 	{
-		if(!(bool)target)
+		if(!target)
 			return;
 		// Movement is computed but never applied, so only lastPos matters here.
 		var movement=(target.position-lastPos)/Time.deltaTime;

@@ -124,9 +124,7 @@ public class CarGUI : MonoBehaviour
 
     public void Update()
     {
-        bool s = true;
-
-        if (Input.GetKeyUp(KeyCode.Escape) == s)
+        if (Input.GetKeyUp(KeyCode.Escape))
         {
             PauseNow();
         }
@@ -146,7 +144,7 @@ public class CarGUI : MonoBehaviour
         if (GameManager.GameType != "TimeTrial")
         {
             // The standing and rubber-banding stop once there is a result.
-            if (win != s && lose != s)
+            if (!win && !lose)
             {
                 EnemyPos = Enemy.GetComponent<AICar_Script>().myWayPoint;
                 myPos = this.gameObject.GetComponent<PlayerCar_Script>().myWayPoint;
@@ -366,8 +364,7 @@ public class CarGUI : MonoBehaviour
                 {
                     // This local shadows the Index field; only the Mission counter in PlayerPrefs
                     // changes.
-                    int Index;
-                    Index = PlayerPrefs.GetInt("Mission");
+                    int Index = PlayerPrefs.GetInt("Mission");
                     Index++;
                     PlayerPrefs.SetInt("Mission", Index);
                     GameManager.isBoss = false;
@@ -439,8 +436,7 @@ public class CarGUI : MonoBehaviour
     {
         if (once)
         {
-            int Rank;
-            Rank = PlayerPrefs.GetInt("Rank");
+            int Rank = PlayerPrefs.GetInt("Rank");
             Rank++;
             PlayerPrefs.SetInt("Rank", Rank);
             int Total = PlayerPrefs.GetInt("Money");

@@ -64,11 +64,7 @@ public class PlayerCar_Script : MonoBehaviour {
 		myGear = 0;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
 		centerOfMass.x = COMX;
-		rigidbody.centerOfMass = centerOfMass;
-		centerOfMass = rigidbody.centerOfMass;
 		centerOfMass.y = COMY;
-		rigidbody.centerOfMass = centerOfMass;
-		centerOfMass = rigidbody.centerOfMass;
 		centerOfMass.z = COMZ;
 		rigidbody.centerOfMass = centerOfMass;
 	}
@@ -79,11 +75,7 @@ public class PlayerCar_Script : MonoBehaviour {
 		// while running.
 		Vector3 centerOfMass = rigidbody.centerOfMass;
 		centerOfMass.x = COMX;
-		rigidbody.centerOfMass = centerOfMass;
-		centerOfMass = rigidbody.centerOfMass;
 		centerOfMass.y = COMY;
-		rigidbody.centerOfMass = centerOfMass;
-		centerOfMass = rigidbody.centerOfMass;
 		centerOfMass.z = COMZ;
 		rigidbody.centerOfMass = centerOfMass;
 	}
@@ -100,7 +92,7 @@ public class PlayerCar_Script : MonoBehaviour {
 		ShiftGears();
 		// Pitch is RPM as a fraction of the maximum, so 3500 of 7000 gives 0.5. It is capped at
 		// 1.5.
-		audio.pitch = Mathf.Abs(EngineRPM / MaxEngineRPM) + 0f;
+		audio.pitch = Mathf.Abs(EngineRPM / MaxEngineRPM);
 		if(audio.pitch <= 1.5f){
 
 		}else{
