@@ -191,11 +191,11 @@ public class CarGUI : MonoBehaviour
             // "01:15:03" even though the last field is tenths.
             int minutes = (int)Mathf.Floor(timecount / 60);
             int seconds = (int)(timecount % 60);
-            int seconds2 = (int)((timecount * 10) % 10);
+            int tenths = (int)((timecount * 10) % 10);
             // Used for score submission and later cast to int for PlayerPrefs; an int of
             // milliseconds stays within range for roughly 24 days.
             TimeMiliSec = (long)(timecount * 1000);
-            timeCounter = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, seconds2);
+            timeCounter = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, tenths);
         }
     }
 

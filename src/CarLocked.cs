@@ -118,8 +118,8 @@ public class CarLocked : MonoBehaviour
                 {
                     Camera.main.SendMessage("Buy");
                     PlayerPrefs.SetString(CarName, "Unlocked");
-                    int ReqCredits = (int)(TotalCredits - CarPrice);
-                    PlayerPrefs.SetInt("Money", ReqCredits);
+                    int RemainingCredits = (int)(TotalCredits - CarPrice);
+                    PlayerPrefs.SetInt("Money", RemainingCredits);
                     locked = false;
 
                     // Marker keys let each Play Services unlock be sent only once across sessions.

@@ -60,9 +60,9 @@ public class Starter : MonoBehaviour {
 	
 	public void OnGUI() {
 		// Scales the 1280x800 layout to the screen. On 1920x1200 both factors are 1.5.
-		var Width = (Screen.width/native_width);
-		var Height = (Screen.height/native_height);
-		GUI.matrix = Matrix4x4.TRS (new Vector3(0,0,0), Quaternion.identity, new Vector3(Width,Height,1));
+		var rx = (Screen.width/native_width);
+		var ry = (Screen.height/native_height);
+		GUI.matrix = Matrix4x4.TRS (new Vector3(0,0,0), Quaternion.identity, new Vector3(rx,ry,1));
 		GUI.Label(r1, LabelText, mySkin.customStyles[4]);
 	}
 	
