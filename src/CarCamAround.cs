@@ -5,9 +5,9 @@ using UnityEngine;
 public class CarCamAround : MonoBehaviour
 {
 	public Transform target;
-	private float distance=5.0000f;
-	private float heightDamping=2.0000f;
-	private float rotationDamping=3.0000f;
+	private float distance=5.0f;
+	private float heightDamping=2.0f;
+	private float rotationDamping=3.0f;
 	private Vector3 lastPos=Vector3.zero;
 	private Vector3 currentVelocity=Vector3.zero;
 	private float wantedRotationAngle;
@@ -24,7 +24,7 @@ public class CarCamAround : MonoBehaviour
 		rot+=Time.deltaTime;
 		// Orbits at 30 degrees per second, starting from -45; after 2 seconds the angle is -105.
 		wantedRotationAngle=-45-rot*30;
-		var wantedHeight=1.2500f;
+		var wantedHeight=1.25f;
 		var currentRotationAngle=transform.eulerAngles.y;
 		var currentHeight=transform.position.y;
 

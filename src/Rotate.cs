@@ -9,7 +9,7 @@ public class Rotate : MonoBehaviour
 	public virtual void Start ()
 	{
 		// A random starting offset keeps copies of the same object out of sync.
-		transform.Rotate(speed*UnityEngine.Random.Range(0,1.0000f));
+		transform.Rotate(speed*UnityEngine.Random.Range(0,1.0f));
 	}
 
 	public virtual void Update ()
