@@ -166,15 +166,8 @@ public class CarGUI : MonoBehaviour
                     EnemyR = UpRect;
                     EnemyNameR = Name1;
                 }
-                if (myPos > EnemyPos)
-                {
-                    PlayerR = UpRect;
-                    PlayerNameR = Name1;
-                    EnemyR = DownRect;
-                    EnemyNameR = Name2;
-                }
                 // On a tie the player takes the upper slot, as when ahead.
-                if (myPos == EnemyPos)
+                if (myPos >= EnemyPos)
                 {
                     PlayerR = UpRect;
                     PlayerNameR = Name1;
